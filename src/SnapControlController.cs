@@ -212,6 +212,13 @@ public class SnapControlController : MonoBehaviour
                     
                 }
             });
+            previewButton.onClick.AddListener(() =>
+            {
+                if (protocolController != null)
+                {
+                    protocolController.OnPreviewClick(previewButton);
+                }
+            });
             recordButton.onClick.AddListener(() =>
             {
                 if (protocolController != null)
@@ -648,10 +655,14 @@ public class SnapControlController : MonoBehaviour
 
 		public void ShowWifiWarnningDialog ()
 		{
+			wifiWarnnigDialog.SetActive(true);
+			wifiDialogShown = true;
 		}
 
 		public void HideWifiWarnningDialog ()
 		{
+			wifiWarnnigDialog.SetActive(false);
+			wifiDialogShown = false;
 		}
 		
 		      
