@@ -54,7 +54,7 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }
-        internal static IEnumerable<GameObject> Objects()
+        public static IEnumerable<GameObject> Objects()
         {
             foreach (var go in objects.ToArray()) if (!go.destroyed) yield return go;
         }

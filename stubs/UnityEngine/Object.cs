@@ -88,6 +88,11 @@ namespace UnityEngine
             foreach (var c in components) if (c is T t) return t;
             return null;
         }
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
+            return null;
+        }
         public T GetComponentInChildren<T>() where T : class
         {
             var all = GetComponentsInChildren<T>();
