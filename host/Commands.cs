@@ -41,11 +41,12 @@ public class Commands
         if (w.Length == 0 || w[0].StartsWith("#")) return;
         string rest = line.Trim().Substring(w[0].Length).Trim();
         if (!started && w[0] != "scene" && w[0] != "language" && w[0] != "wifi") Start("Launch");
+        if (w[0] != "set") Engine.Wake();
         switch (w[0])
         {
             case "scene":
                 if (!started) Start(rest);
-                else { UnityEngine.SceneManagement.SceneManager.LoadScene(rest); Step(Frame); }
+                else { UnityEngine.SceneManagement.SceneManager.LoadScene(rest); Engine.Step(Frame); }
                 break;
             case "language": Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), rest, true); break;
             case "wifi":

@@ -93,30 +93,31 @@ public class JLRemoteDevice : MonoBehaviour
         onReceive.Invoke(msg);
     }
 
-    JLGame.JLMessage CardAnswer(string success)
+    /// <summary>args[0] is success, or failed with the reason in args[1].</summary>
+    JLGame.JLMessage CardAnswer(string command, string success)
     {
-        if (sdCardState == JLGame.JLCommon.ARGS_SDCARD_ONLINE) return new JLGame.JLMessage(success);
-        return new JLGame.JLMessage("SDCARD", JLGame.JLCommon.ARGS_FAILED, "SD card offline");
+        if (sdCardState == JLGame.JLCommon.ARGS_SDCARD_ONLINE) return new JLGame.JLMessage(command, success);
+        return new JLGame.JLMessage(command, JLGame.JLCommon.ARGS_FAILED, "SD card offline");
     }
 
     public void SDCardTakePhoto(Action<JLGame.JLMessage> callback)
     {
         Debug.Log("SD card photo");
-        callback(CardAnswer(JLGame.JLCommon.ARGS_TAKE_PHOTO_SUCCESS));
+        callback(CardAnswer("SDCARD_TAKE_PHOTO", JLGame.JLCommon.ARGS_TAKE_PHOTO_SUCCESS));
     }
 
     public void SDCardStartRecord(Action<JLGame.JLMessage> callback)
     {
-        var msg = CardAnswer(JLGame.JLCommon.ARGS_START_RECORD_SUCCESS);
-        if (msg.args.Length == 0) sdCardRecordState = JLGame.JLCommon.ARGS_IN_RECORDING;
+        var msg = CardAnswer("SDCARD_START_RECORD", JLGame.JLCommon.ARGS_START_RECORD_SUCCESS);
+        if (msg.args.Length == 1) sdCardRecordState = JLGame.JLCommon.ARGS_IN_RECORDING;
         Debug.Log("SD card record start");
         callback(msg);
     }
 
     public void SDCardStopRecord(Action<JLGame.JLMessage> callback)
     {
-        var msg = CardAnswer(JLGame.JLCommon.ARGS_STOP_RECORD_SUCCESS);
-        if (msg.args.Length == 0) sdCardRecordState = "";
+        var msg = CardAnswer("SDCARD_STOP_RECORD", JLGame.JLCommon.ARGS_STOP_RECORD_SUCCESS);
+        if (msg.args.Length == 1) sdCardRecordState = "";
         Debug.Log("SD card record stop");
         callback(msg);
     }

@@ -14,6 +14,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<double, Action>> timers = new List<KeyValuePair<double, Action>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static string pendingScene;
+        static List<GameObject> unwoken;
         internal static double time, sinceLoad, fixedTime;
         static int frame;
         internal static bool building, buildingAssets;
@@ -35,7 +36,7 @@ namespace UnityEngine
             try { return build(); } finally { buildingAssets = false; }
         }
 
-        /// <summary>Loads the first scene at once.</summary>
+        /// <summary>Loads the first scene at once; it wakes with Wake or the first frame.</summary>
         public static void Start(string scene)
         {
             if (!scenes.ContainsKey(scene)) { Debug.LogError("Scene '" + scene + "' is not in the build"); return; }
@@ -47,7 +48,7 @@ namespace UnityEngine
         {
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) Destroy(go);
             objects.Clear(); timers.Clear(); keysDown.Clear(); log.Clear();
-            pendingScene = null; activeScene = ""; quit = false;
+            pendingScene = null; unwoken = null; activeScene = ""; quit = false;
             time = sinceLoad = fixedTime = 0; frame = 0;
             PlayerPrefs.prefs.Clear();
             Input.acceleration = new Vector3(0, 0, -1);
@@ -77,15 +78,25 @@ namespace UnityEngine
             int first = objects.Count;
             building = true;
             try { scenes[name](); } finally { building = false; }
-            var made = objects.GetRange(first, objects.Count - first);
-            foreach (var go in made) go.live = true;
-            foreach (var go in made) if (go.transform.parent == null) Activate(go);
+            unwoken = objects.GetRange(first, objects.Count - first);
+        }
+
+        /// <summary>Wakes a loaded scene's objects, all in place with their Inspector values:
+        /// at the next frame, or before the host's next command that is not an Inspector value.</summary>
+        public static void Wake()
+        {
+            if (unwoken == null) return;
+            var made = unwoken;
+            unwoken = null;
+            foreach (var go in made) go.live = !go.destroyed;
+            foreach (var go in made) if (go.transform.parent == null && !go.destroyed) Activate(go);
         }
 
         /// <summary>One frame of dt seconds of game time: Start, FixedUpdate, Update, timers,
         /// coroutines, end of frame, then a scene load that was asked for.</summary>
         public static void Step(float dt)
         {
+            Wake();
             time += dt; sinceLoad += dt; frame++;
             Time.deltaTime = dt;
             foreach (var b in Behaviours())
