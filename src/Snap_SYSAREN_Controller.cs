@@ -769,7 +769,7 @@ public class Snap_SYSAREN_Controller : ProtocolController {
             int ELE = (int)((rightJoystick.Vertical() + 1) * 0.5f * (valueHigh - valueLow) + valueLow);
             if (uiState.rightHandMode)
             {
-                ELE = (int)((rightJoystick.Vertical() + 1) * 0.5f * (valueHigh - valueLow) + valueLow);
+                ELE = (int)((leftJoystick.Vertical() + 1) * 0.5f * (valueHigh - valueLow) + valueLow);
             }
             // Trim adds perParameters units per seekbar step, so with the default of 4 a trim of
             // +3 moves AIL by 12.

@@ -44,12 +44,14 @@ public abstract class AppTest : IDisposable
     }
 
     protected void Run(params string[] lines) { foreach (var l in lines) app.Run(l); }
-    /// <summary>Joins the network and opens the control screen.</summary>
+    /// <summary>Joins the network and opens the control screen: the `set` lines are Inspector
+    /// values before it wakes, the others run once it has started.</summary>
     protected void Enter(string ssid, params string[] more)
     {
         Run("wifi " + ssid, "scene DHUFOControl");
-        Run(more);
+        Run(more.Where(l => l.StartsWith("set ")).ToArray());
         Run("wait 0.1");
+        Run(more.Where(l => !l.StartsWith("set ")).ToArray());
     }
     protected static GameObject Obj(string name) { return Commands.Find(name); }
     protected static T Get<T>(string name) where T : class { return Obj(name).GetComponent<T>(); }
