@@ -96,10 +96,10 @@ public static class Scenes
         }
     }
 
-    static readonly string[] TopBar = { "showHideButton", "previewButton", "photoButton", "recordButton", "sizeModeButton",
+    static readonly string[] TopBar = { "showHideButton", "vrButton", "previewButton", "photoButton", "recordButton", "sizeModeButton",
         "simulatorButton", "lineNumButton", "powerImg", "wifiPowerImg", "powerText", "wifiPowerText", "usedTimeText",
         "fpsText", "delayText", "unityFPSText" };
-    static readonly string[] MoreMenu = { "revButton", "vrButton", "noHeadButton", "gyroscopeButton", "voiceButton", "drawingButton", "returnButton" };
+    static readonly string[] MoreMenu = { "revButton", "noHeadButton", "gyroscopeButton", "voiceButton", "drawingButton", "returnButton" };
     static readonly string[] Controls = { "takeOffButton", "landButton", "turnOutButton", "stopButton", "staticHeightButton",
         "gravityButton", "speedButton", "moreButton", "speechText", "AILSeekbar", "ELESeekbar", "RUDDSeekbar", "CloudSeekbar",
         "CenterGroup", "CloduButton" };
