@@ -28,6 +28,7 @@ public class ControlScreenTests : AppTest
         var controller = Get<Realtek_SYSAREN_Controller>("realtekprotocolObj(Clone)");
         Assert.Same(Get<UnityEngine.UI.Text>("usedTimeText"), controller.usedTimeText);
         Assert.Same(Get<UnityEngine.UI.Text>("delayText"), controller.rtPlayControl.delayText);
+        Assert.Same(Get<UnityEngine.UI.Text>("fpsText"), controller.rtPlayControl.fpsText);
         Assert.Equal("background", controller.rtPlayControl.transform.parent.name);
         Assert.Equal(1, Logged("设置时间:"));
     }
