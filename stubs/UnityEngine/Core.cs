@@ -19,9 +19,9 @@ namespace UnityEngine
     }
 
     public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English, French, German, Japanese, Korean, Spanish, Unknown }
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsEditor }
-    public enum KeyCode { None, Escape, Space, Return }
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum RuntimePlatform { Android, IPhonePlayer }
+    public enum KeyCode { None, Escape }
+    public enum FullScreenMovieControlMode { Full, CancelOnInput }
 
     public static class Application
     {
@@ -98,7 +98,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
     }
 

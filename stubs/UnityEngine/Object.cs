@@ -48,7 +48,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -162,7 +161,6 @@ namespace UnityEngine
             return co;
         }
         public void StopCoroutine(Coroutine routine) { coroutines.Remove(routine); }
-        public void StopAllCoroutines() { coroutines.Clear(); }
 
         public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
         System.Collections.IEnumerator InvokeLater(string methodName, float time)
