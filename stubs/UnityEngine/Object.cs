@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): objects, components and their life cycle.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
