@@ -469,11 +469,16 @@ public class SnapControlController : MonoBehaviour
 
 		/// <summary>
 		/// Destroys the other chipset's device singleton before making sure this one exists. The
-		/// protocol controller and video view are built only once; later calls just rewire the
-		/// shared UI references below.
+		/// protocol controller and video view are built once per chipset; later calls just rewire
+		/// the shared UI references below.
 		/// </summary>
 		private void SwitchHardware (HardwardType type)
 		{
+			// A controller built for the other chipset goes, so the one for this chipset is built below.
+			if (this.protocolController != null && (this.protocolController is Realtek_SYSAREN_Controller) != (type == HardwardType.Realtek)) {
+				Destroy (this.protocolController.gameObject);
+				this.protocolController = null;
+			}
 			if (type == HardwardType.JieLi)
 			{
 				if (RealtekRemoteDevice.GetInstance () != null) {
@@ -667,8 +672,8 @@ public class SnapControlController : MonoBehaviour
 		
 		      
         /// <summary>
-        /// Waits 15 s after the network change before reconnecting; this assumes protocolController
-        /// is the Realtek controller.
+        /// Waits 15 s after the network change before reconnecting; OnNetworkStateChanged has switched
+        /// protocolController to the Realtek controller first.
         /// </summary>
         public IEnumerator ReConnectRealteck()
         {
@@ -695,6 +700,7 @@ public class SnapControlController : MonoBehaviour
             }
             else if (type == HardwardType.Realtek)
 			{
+                SwitchHardware(type);
                 StartCoroutine(ReConnectRealteck());
 			}
 		}

@@ -34,16 +34,19 @@ public class RealtekTests : AppTest
     }
 
     [Fact]
-    public void EachEntryOrChangeOfNetworkKeepsOnlyItsOwnKindOfDevice()
+    public void EachEntryOrChangeOfNetworkKeepsOnlyItsOwnKindOfDeviceAndController()
     {
         Enter("JL_DRONE");
         Run("scene DHUFOMainScene", "wait 0.1");
         Enter("ipcam_01");
         Assert.Null(JLRemoteDevice.GetInstance());
         Assert.NotNull(RealtekRemoteDevice.GetInstance());
-        Run("wifi JL_DRONE");
+        Run("wifi JL_DRONE", "wait 0.1");
         Assert.Null(RealtekRemoteDevice.GetInstance());
         Assert.True(JLRemoteDevice.GetInstance().isConnected);
-        Assert.NotNull(Controller);
+        Assert.True(!Active("realtekprotocolObj(Clone)") && Snap != null);
+        Run("wifi ipcam_02", "wait 15.1");
+        Assert.True(Controller != null && !Active("jieLiProtocolObj(Clone)"));
+        Assert.Equal(1, Logged("Toast: 设置时间:"));
     }
 }
