@@ -827,10 +827,10 @@ public class Snap_SYSAREN_Controller : ProtocolController {
         }
 
         //THR 0~255
-        protocol.THR = (byte)((leftJoystick.Vertical() + 1) * 0.5f * 256f);
+        protocol.THR = (byte)Math.Min(255, (leftJoystick.Vertical() + 1) * 0.5f * 256f);
         if(uiState.rightHandMode)
         {
-            protocol.THR = (byte)((rightJoystick.Vertical() + 1) * 0.5f * 256f);
+            protocol.THR = (byte)Math.Min(255, (rightJoystick.Vertical() + 1) * 0.5f * 256f);
         }
         // Yaw uses rotateValues instead of speedValues, so it has a narrower range; at index 2
         // (0.5) it is 64..192.

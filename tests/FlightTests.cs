@@ -34,6 +34,8 @@ public class FlightTests : AppTest
         Run("wait 0.02");
         Assert.Equal(96, Protocol.THR);
         Assert.Equal(193, Protocol.ELE);
+        Run("drag JoystickRightArea 960 400", "wait 0.02");
+        Assert.Equal(255, Protocol.THR);
     }
 
     [Fact]
