@@ -716,7 +716,7 @@ public class Snap_SYSAREN_Controller : ProtocolController {
         {
             Debug.Log("退到后台停止播放");
             rtPlayControl.StopRTPlay();
-            if(recording)
+            if(recording && !recodingGroup.GetComponent<RecordGroup>().isCardRecord)
             {
                 recording = false;
                 remoteDevice.StopNoCardRecord();
@@ -1205,8 +1205,6 @@ public class Snap_SYSAREN_Controller : ProtocolController {
             recodingGroup.GetComponent<RecordGroup>().isCardRecord = true;
             if (!remoteDevice.sdCardRecordState.Equals(JLCommon.ARGS_IN_RECORDING))
             {
-                // The recording panel and timer start even when the device reports an error
-                // starting the recording.
                 remoteDevice.SDCardStartRecord(delegate(JLMessage msg)
                 {
                     if (msg.args[0].Equals(JLCommon.ARGS_START_RECORD_SUCCESS))
@@ -1217,6 +1215,7 @@ public class Snap_SYSAREN_Controller : ProtocolController {
                     else
                     {
                         ShowToast("错误: " + msg.args[1]);
+                        return;
                     }
                     recodingGroup.SetActive(true);
                     recodingGroup.GetComponent<RecordGroup>().StartRecord();
