@@ -365,7 +365,7 @@ public class SnapControlController : MonoBehaviour
 			// The return value is not used; the call matters because it updates App.hardware,
 			// which picks the branch below.
 			DetectHardware();
-			if (App.hardware != 0)
+			if (App.hardware != HardwardType.None)
 			{
 				Connect(App.hardware);
 			}
@@ -689,8 +689,8 @@ public class SnapControlController : MonoBehaviour
 			string wifiName = GetComponent<NativeHelper>().GetWifiSSID();
 			Debug.Log("当前SSID " + wifiName);
             HardwardType type = DetectHardware();
-            // HardwardType 0 is treated as "nothing to do".
-            if (App.hardware == 0)
+            // HardwardType.None is treated as "nothing to do".
+            if (App.hardware == HardwardType.None)
             {
             }
             else if (type == HardwardType.JieLi)
