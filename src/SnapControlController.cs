@@ -417,7 +417,7 @@ public class SnapControlController : MonoBehaviour
                 powerImg.sprite = powerSps[powerIndex];
                 ///wifi 大小
 
-                int wifiPowerIndex = (int)Math.Floor((float)(controller.wifiPower / 50f) * 4);
+                int wifiPowerIndex = (int)Math.Floor(controller.wifiPower / 50f * 4);
                 wifiPowerImg.sprite = wifiPowerSps[wifiPowerIndex]; 
             }
     }
@@ -485,7 +485,7 @@ public class SnapControlController : MonoBehaviour
 					RealtekRemoteDevice.GetInstance ().Destroy ();
 				}
 				if (JLRemoteDevice.GetInstance () == null) {
-					GameObject obj = GameObject.Instantiate (jieLiDeviceObj);
+					GameObject.Instantiate (jieLiDeviceObj);
 				}
 
 				if (this.protocolController == null) {
@@ -557,7 +557,7 @@ public class SnapControlController : MonoBehaviour
 					JLRemoteDevice.GetInstance ().Destroy ();
 				}
 				if (RealtekRemoteDevice.GetInstance () == null) {
-					GameObject obj = GameObject.Instantiate (realtekDeviceObj);
+					GameObject.Instantiate (realtekDeviceObj);
 				}
 				
 				if (this.protocolController == null) {
@@ -754,13 +754,11 @@ public class SnapControlController : MonoBehaviour
                 
                 if (protocolController is Snap_SYSAREN_Controller)
                 {
-                    Snap_SYSAREN_Controller controller = protocolController as Snap_SYSAREN_Controller;
-                    controller.pause = false;
+                    protocolController.pause = false;
                 }
                 else if (protocolController is Realtek_SYSAREN_Controller)
                 {
-                	Realtek_SYSAREN_Controller controller = protocolController as Realtek_SYSAREN_Controller;
-                	controller.pause = false;
+                	protocolController.pause = false;
                 }
                 
                 
@@ -773,20 +771,18 @@ public class SnapControlController : MonoBehaviour
                 showHideButton.GetComponentInChildren<Text>().text = "Off";
                 if (protocolController is Snap_SYSAREN_Controller)
                 {
-                    Snap_SYSAREN_Controller controller = protocolController as Snap_SYSAREN_Controller;
-                    controller.pause = true;
+                    protocolController.pause = true;
                 }
                 else if (protocolController is Realtek_SYSAREN_Controller)
                 {
-                	Realtek_SYSAREN_Controller controller = protocolController as Realtek_SYSAREN_Controller;
-                	controller.pause = false;
+                	protocolController.pause = false;
                 }
             }
             
             if (protocolController != null)
             {
                 // Tells the controller the new state after the flag has been written.
-                protocolController.OnControlWrapperHide(PlayerPrefs.GetInt("hide_control") ==  1? true: false);
+                protocolController.OnControlWrapperHide(PlayerPrefs.GetInt("hide_control") == 1);
             }
         }
 
@@ -796,7 +792,6 @@ public class SnapControlController : MonoBehaviour
 		/// </summary>
 		public void HideViews ()
 		{
-            int hide_control = PlayerPrefs.GetInt("hide_control");
             if (!controlWrapper.gameObject.activeSelf) {
                 topBarGroup.alpha = 0;
                 borderGroup.alpha = 0;
@@ -811,7 +806,6 @@ public class SnapControlController : MonoBehaviour
 
 		public void ShowViews ()
 		{
-            int hide_control = PlayerPrefs.GetInt("hide_control");
             if (!controlWrapper.gameObject.activeSelf) {
                 topBarGroup.alpha = 1;
                 borderGroup.alpha = 1;
