@@ -23,8 +23,8 @@ public class SnapControlController : MonoBehaviour
 	public Coroutine hideCoroutine;
 	
 	public bool isDefaultVGA = true;
-	public byte HEAD = 102;
-	public byte END = 153;
+	public byte HEAD = 0x66;
+	public byte END = 0x99;
 	public string realtekWifiName;
 	
 	public Transform background;
@@ -424,10 +424,8 @@ public class SnapControlController : MonoBehaviour
   
         private void showPower()
         {
-            int powerIndex = (int)Math.Floor(3.2);
-            powerImg.sprite = powerSps[powerIndex];
-            int wifiPowerIndex = (int)Math.Floor(1.1428571428571428);
-            wifiPowerImg.sprite = wifiPowerSps[wifiPowerIndex];
+            powerImg.sprite = powerSps[3];
+            wifiPowerImg.sprite = wifiPowerSps[1];
         }
 
 		private bool isJLWifi(string wifiName)
