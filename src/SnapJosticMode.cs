@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// Touch area that shows a floating joystick where the finger lands and forwards press, drag and
 /// release to that Joystick.
 /// </summary>
-public class SnapJosticMode : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, IDragHandler, IEventSystemHandler
+public class SnapJosticMode : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, IDragHandler
 {
     public string jostickName = "JoystickLeft";
     private GameObject jostick; //摇杆；

@@ -14,7 +14,7 @@ public class Snap_SYSAREN_Controller : ProtocolController {
     public float duration = 0.04f;
     public int perParameters = 4;
     public byte HEAD = 0x66;
-    public byte END = (byte)0x99;
+    public byte END = 0x99;
     public JLRemoteDevice remoteDevice;
     public JLRTPlayControl rtPlayControl;
     public Joystick leftJoystick;
@@ -813,11 +813,11 @@ public class Snap_SYSAREN_Controller : ProtocolController {
             }
             // Values below centre are pulled 20% closer to 128, so the low side has less reach
             // than the high side; for example AIL 0 becomes 128 - 102 = 26.
-            if (AIL < 128f)
+            if (AIL < 128)
             {
                 AIL = 128 - (int)((128 - AIL) * 0.8);
             }
-            if (ELE < 128f)
+            if (ELE < 128)
             {
                 ELE = 128 - (int)((128 - ELE) * 0.8);
             }
