@@ -27,10 +27,10 @@ public class SnapBtn : MonoBehaviour
         }
 
         GetComponent<Image>().sprite = selectedSp;
-        StartCoroutine(DealyShow());
+        StartCoroutine(DelayShow());
     }
 
-    private IEnumerator DealyShow()
+    private IEnumerator DelayShow()
     {
         // The selected sprite stays up for one second, then the button reverts to normal.
         yield return new WaitForSeconds(1f);

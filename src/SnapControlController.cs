@@ -156,7 +156,7 @@ public class SnapControlController : MonoBehaviour
 	void OnEnable ()
 	{
             Debug.Log("iphonex111" + imgsRect.rect.size.x + "s" + imgsRect.rect.size.y);
-            NotificationCenter.Instance.AddObserver("Message", (evetName, data) => {
+            NotificationCenter.Instance.AddObserver("Message", (eventName, data) => {
                 consoleText.text = consoleText.text + (string)data + "\n";
             });
 
@@ -516,21 +516,21 @@ public class SnapControlController : MonoBehaviour
 					controller.CLoudButton = CloduButton;
 					this.protocolController = controller;
 		
-					GameObject rtplaygObject = GameObject.Instantiate(jieLiRTViewObj);
-					rtplaygObject.transform.SetParent(background);	
+					GameObject rtPlayObject = GameObject.Instantiate(jieLiRTViewObj);
+					rtPlayObject.transform.SetParent(background);	
 					
-					var rtpayRect = rtplaygObject.GetComponent<RectTransform>();
-					rtpayRect.offsetMin = new Vector2(0,0);
-					rtpayRect.offsetMax = new Vector2(0,0);
-					rtpayRect.localScale = new Vector3(1,1,1);
+					var rtPlayRect = rtPlayObject.GetComponent<RectTransform>();
+					rtPlayRect.offsetMin = new Vector2(0,0);
+					rtPlayRect.offsetMax = new Vector2(0,0);
+					rtPlayRect.localScale = new Vector3(1,1,1);
                     Debug.Log("iphonex111 scale");
 					// isIphoneX is never set in the shown code, so this stretch only takes effect
 					// if it is set elsewhere.
 					if(isIphoneX)
 					{
-						rtpayRect.localScale = new Vector3(1,1.33125f,1);
+						rtPlayRect.localScale = new Vector3(1,1.33125f,1);
 					}	
-					controller.rtPlayControl = rtplaygObject.GetComponent<JLRTPlayControl>();
+					controller.rtPlayControl = rtPlayObject.GetComponent<JLRTPlayControl>();
 					controller.rtPlayControl.fpsText = this.fpsText;
 					
 					//当前时间,视频延时隐藏
@@ -570,14 +570,14 @@ public class SnapControlController : MonoBehaviour
 					controller.usedTimeText = usedTimeText;
 					this.protocolController = controller;
 		
-					GameObject rtplaygObject = GameObject.Instantiate(realtekRTViewObj);
-					rtplaygObject.transform.SetParent(background);	
+					GameObject rtPlayObject = GameObject.Instantiate(realtekRTViewObj);
+					rtPlayObject.transform.SetParent(background);	
 					
-					var rtpayRect = rtplaygObject.GetComponent<RectTransform>();
-					rtpayRect.offsetMin = new Vector2(0,0);
-					rtpayRect.offsetMax = new Vector2(0,0);
-					rtpayRect.localScale = new Vector3(1,1,1);
-					controller.rtPlayControl = rtplaygObject.GetComponent<RealtekRTPlayControl>();
+					var rtPlayRect = rtPlayObject.GetComponent<RectTransform>();
+					rtPlayRect.offsetMin = new Vector2(0,0);
+					rtPlayRect.offsetMax = new Vector2(0,0);
+					rtPlayRect.localScale = new Vector3(1,1,1);
+					controller.rtPlayControl = rtPlayObject.GetComponent<RealtekRTPlayControl>();
 					controller.rtPlayControl.fpsText = this.fpsText;
 					controller.rtPlayControl.delayText = this.delayText;
 				}
